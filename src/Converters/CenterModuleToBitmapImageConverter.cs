@@ -1,0 +1,60 @@
+using System;
+using System.ComponentModel;
+using System.Globalization;
+using System.Reflection;
+using System.Windows;
+using System.Windows.Data;
+using System.Windows.Media.Imaging;
+
+using TalvaZo.Plugin.Models;
+
+namespace TalvaZo.Plugin.Converters
+{
+    /// <summary>
+    /// Maps a CenterModule to its preview image. The conversion is one-way only.
+    /// </summary>
+    internal class CenterModuleToBitmapImageConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            // Any other input, null included, returns UnsetValue so the binding uses its
+            // FallbackValue or the target's default.
+            if (value is not CenterModule centerModule)
+            {
+                return DependencyProperty.UnsetValue;
+            }
+
+            string name;
+
+            switch (centerModule)
+            {
+                case CenterModule.Clock:
+                    name = "/Images/CenterModule/Clock.png";
+                    break;
+                case CenterModule.LapDelta:
+                    name = "/Images/CenterModule/LapDelta.png";
+                    break;
+                case CenterModule.NoDelta:
+                    name = "/Images/CenterModule/NoDelta.png";
+                    break;
+                case CenterModule.Speedometer:
+                    name = "/Images/CenterModule/Speedometer.png";
+                    break;
+                // Every CenterModule member needs a case here. A member without one throws.
+                default:
+                    throw new InvalidEnumArgumentException(nameof(value), (int)value, typeof(CenterModule));
+            }
+
+            // The pack URI resolves only if the image is compiled into this assembly as a
+            // resource.
+            Uri uriSource = new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component{name}");
+
+            return new BitmapImage(uriSource);
+        }
+
+        /// <summary>
+        /// The source value is never updated from the image.
+        /// </summary>
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => Binding.DoNothing;
+    }
+}
