@@ -22,7 +22,7 @@ namespace TalvaZo.Plugin.Converters
             var mode = (BackgroundMode)value;
             switch (mode)
             {
-                case BackgroundMode.NearlyFullscreen:
+                case BackgroundMode.Normal:
                     // 3% left and 5% top insets with 94% width leave a 3% right margin. A 75%
                     // height leaves the bottom 20% uncovered (0.05 + 0.75 = 0.80).
                     return new Rect(0.03, 0.05, 0.94, 0.75);

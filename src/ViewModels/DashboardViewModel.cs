@@ -68,19 +68,19 @@ namespace TalvaZo.Plugin.ViewModels
         }
 
         /// <summary>
-        /// Derived, not stored: any value other than Hide counts as enabled. Enabling always
-        /// selects Show, whatever non-Hide value was chosen before.
+        /// Derived, not stored: any value other than None counts as enabled. Enabling selects Mini,
+        /// the default.
         /// </summary>
         public bool AlertViewEnabled
         {
-            get => AlertView != AlertView.Hide;
+            get => AlertView != AlertView.None;
             set
             {
-                // Compares against the derived flag, so enabling while a non-Hide value is already
+                // Compares against the derived flag, so enabling while a non-None value is already
                 // set keeps that value.
                 if (AlertViewEnabled != value)
                 {
-                    AlertView = value ? AlertView.Show : AlertView.Hide;
+                    AlertView = value ? AlertView.Mini : AlertView.None;
                     NotifyPropertyChanged();
                 }
             }
@@ -139,16 +139,17 @@ namespace TalvaZo.Plugin.ViewModels
         }
 
         /// <summary>
-        /// Same rule as AlertViewEnabled: anything but Hide is enabled, and enabling selects Show.
+        /// Same rule as AlertViewEnabled: anything but None is enabled, and enabling selects
+        /// WhenEngaged, the default.
         /// </summary>
         public bool ClutchModeEnabled
         {
-            get => ClutchMode != ClutchMode.Hide;
+            get => ClutchMode != ClutchMode.None;
             set
             {
                 if (ClutchModeEnabled != value)
                 {
-                    ClutchMode = value ? ClutchMode.Show : ClutchMode.Hide;
+                    ClutchMode = value ? ClutchMode.WhenEngaged : ClutchMode.None;
                     NotifyPropertyChanged();
                 }
             }
@@ -328,17 +329,17 @@ namespace TalvaZo.Plugin.ViewModels
         }
 
         /// <summary>
-        /// Unlike the other Enabled flags, "off" here is LapReview.Clear rather than Hide. Enabling
-        /// always selects Show.
+        /// Same rule as AlertViewEnabled: anything but None is enabled, and enabling selects
+        /// PracticeAndQualifying, the default.
         /// </summary>
         public bool LapReviewEnabled
         {
-            get => LapReview != LapReview.Clear;
+            get => LapReview != LapReview.None;
             set
             {
                 if (LapReviewEnabled != value)
                 {
-                    LapReview = value ? LapReview.Show : LapReview.Clear;
+                    LapReview = value ? LapReview.PracticeAndQualifying : LapReview.None;
                     NotifyPropertyChanged();
                 }
             }

@@ -138,7 +138,7 @@ namespace TalvaZo.Plugin.ViewModels
 
         private SideModules FilterSideModules(SideModules activeModules, SideModules defaultModule)
         {
-            if (IsMember || activeModules == SideModules.None)
+            if (IsMember || activeModules == default(SideModules))
             {
                 return activeModules;
             }
@@ -155,7 +155,7 @@ namespace TalvaZo.Plugin.ViewModels
 
         private void OnActiveLeftChanged()
         {
-            if (!ActiveLeft.HasFlag(DefaultLeft) || DefaultLeft == SideModules.None)
+            if (!ActiveLeft.HasFlag(DefaultLeft) || DefaultLeft == default(SideModules))
             {
                 DefaultLeft = Enum.GetValues(typeof(SideModules)).Cast<SideModules>()
                     .FirstOrDefault(x => ActiveLeft.HasFlag(x));
@@ -166,15 +166,15 @@ namespace TalvaZo.Plugin.ViewModels
 
         private void OnActiveLeftChanging(ref SideModules value)
         {
-            if ((ActiveLeft ^ value) == SideModules.None)
+            if ((ActiveLeft ^ value) == default(SideModules))
             {
-                value = SideModules.None;
+                value = default(SideModules);
             }
         }
 
         private void OnActiveRightChanged()
         {
-            if (!ActiveRight.HasFlag(DefaultRight) || DefaultRight == SideModules.None)
+            if (!ActiveRight.HasFlag(DefaultRight) || DefaultRight == default(SideModules))
             {
                 DefaultRight = Enum.GetValues(typeof(SideModules)).Cast<SideModules>()
                     .FirstOrDefault(x => ActiveRight.HasFlag(x));
@@ -185,9 +185,9 @@ namespace TalvaZo.Plugin.ViewModels
 
         private void OnActiveRightChanging(ref SideModules value)
         {
-            if ((ActiveRight ^ value) == SideModules.None)
+            if ((ActiveRight ^ value) == default(SideModules))
             {
-                value = SideModules.None;
+                value = default(SideModules);
             }
         }
     }

@@ -25,7 +25,7 @@ namespace TalvaZo.Plugin.ViewModels
 
                     if (data.race.Count > 0 && data.race[0] != null)
                     {
-                        string sim = GetSimPrefix((int)data.sim.sim_id);
+                        string sim = GetLfmTitlePrefix((int)data.sim.sim_id);
 
                         // The sim prefix joins the trimmed event name with no separator, so event
                         // "Cup", race 123, split 2 gives "Cup | #123 | Split 2" after the prefix.

@@ -1,6 +1,3 @@
-using TalvaZo.Plugin.Integrations;
-using TalvaZo.Plugin.Integrations.KSUM;
-using TalvaZo.Plugin.Integrations.LFM;
 using TalvaZo.Plugin.Models;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

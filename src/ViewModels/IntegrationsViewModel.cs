@@ -463,8 +463,8 @@ namespace TalvaZo.Plugin.ViewModels
         /// Handles the request to close the instructions.
         /// </summary>
         /// <param name="sender">The source of the event.</param>
-        /// <param name="e">An <see cref="EventArgs"/> that contains the event data.</param>
-        private void OnInstructionsRequestClose(object sender, EventArgs e)
+        /// <param name="e">An <see cref="System.EventArgs"/> that contains the event data.</param>
+        private void OnInstructionsRequestClose(object sender, System.EventArgs e)
         {
             // All three instruction views share this handler. Whichever one asks to close, the
             // presenter's current content is cleared.
