@@ -1,22 +1,50 @@
 using System;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Windows.Media.Imaging;
 
 using GameReaderCommon;
 using SimHub.Plugins;
 
 using TalvaZo.Plugin.EventArgs;
 using TalvaZo.Plugin.Interfaces;
+using TalvaZo.Plugin.Properties;
 using TalvaZo.Plugin.ViewModels;
+using TalvaZo.Plugin.Views;
 
 namespace TalvaZo.Plugin
 {
     /// <summary>
     /// The class the host loads. The host sets PluginManager, then calls Init, DataUpdate on every
-    /// tick, and End; the pages reach the host through IModifySimHub.
+    /// tick, and End; the pages reach the host through IModifySimHub. The host's settings screen
+    /// shows the main page.
     /// </summary>
-    public class LovelyPlugin : IPlugin, IDataPlugin, IModifySimHub
+    public class LovelyPlugin : IPlugin, IDataPlugin, IModifySimHub, IWPFSettingsV2
     {
         private EventHandler<NotifyDataUpdatedEventArgs> _dataUpdated;
         private MainPageViewModel _mainPageViewModel;
+
+        public string LeftMenuTitle => "Lovely Plugin";
+
+        /// <summary>
+        /// The menu icon as a WPF image, decoded from the MenuIcon resource.
+        /// </summary>
+        public object PictureIcon
+        {
+            get
+            {
+                var stream = new MemoryStream();
+                Resources.MenuIcon.Save(stream, ImageFormat.Png);
+                stream.Position = 0;
+
+                var image = new BitmapImage();
+                image.BeginInit();
+                image.StreamSource = stream;
+                image.EndInit();
+
+                return image;
+            }
+        }
 
         public PluginManager PluginManager { get; set; }
 
@@ -32,6 +60,9 @@ namespace TalvaZo.Plugin
         {
             _dataUpdated?.Invoke(this, new NotifyDataUpdatedEventArgs(data, pluginManager.IsLicensed));
         }
+
+        public object GetWPFSettingsControl(PluginManager pluginManager) =>
+            new MainPage { DataContext = _mainPageViewModel };
 
         public void End(PluginManager pluginManager)
         {
