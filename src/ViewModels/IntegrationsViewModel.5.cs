@@ -13,13 +13,12 @@ namespace TalvaZo.Plugin.ViewModels
     internal partial class IntegrationsViewModel : SettingsViewModel<Models.Integrations>
     {
         /// <summary>
-        /// Ends in one of three states: Inactive when linked, NegativeResponse when the service
-        /// reports "missing", ServerError otherwise.
+        /// Without a membership token, sends nothing and leaves the state as it was. Otherwise ends in
+        /// one of three states: Inactive when linked, NegativeResponse when the service reports
+        /// "missing", ServerError otherwise.
         /// </summary>
         private async Task ConnectToSimGrid()
         {
-            this.SimGridConnectingState = ApiConnectingState.Connecting;
-
             var uid = this._membershipStatusProvider.ApiToken;
 
             // Without a token, no request is sent.
@@ -28,6 +27,8 @@ namespace TalvaZo.Plugin.ViewModels
                 this.SimGridConnected = false;
                 return;
             }
+
+            this.SimGridConnectingState = ApiConnectingState.Connecting;
 
             var uri = ApiEndpoints.SimhubConnectUri + uid;
 
