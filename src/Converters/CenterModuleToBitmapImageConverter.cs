@@ -47,7 +47,7 @@ namespace TalvaZo.Plugin.Converters
 
             // The pack URI resolves only if the image is compiled into this assembly as a
             // resource.
-            Uri uriSource = new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component{name}");
+            Uri uriSource = new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component{name}");
 
             return new BitmapImage(uriSource);
         }

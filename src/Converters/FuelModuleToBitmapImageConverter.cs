@@ -39,7 +39,7 @@ namespace TalvaZo.Plugin.Converters
 
             // The assembly name in the pack URI resolves the image from this plugin's assembly,
             // not from the host application.
-            return new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component{imageUri}"));
+            return new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component{imageUri}"));
         }
 
         /// <summary>

@@ -79,7 +79,7 @@ namespace TalvaZo.Plugin.Converters
 
             // Images load from this plugin's assembly through a pack URI built from its assembly
             // name.
-            return new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component{imageUri}"));
+            return new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component{imageUri}"));
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => Binding.DoNothing;

@@ -12,8 +12,8 @@ namespace TalvaZo.Plugin.ViewModels
 {
     internal class AscherRacingViewModel : SettingsViewModel<AscherRacing>
     {
-        public BitmapImage AscherDials { get; } = new BitmapImage(new Uri($@"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component/Images/AscherRacing/ascher-mclaren-artura-dials.png"));
-        public BitmapImage DialBackground { get; } = new BitmapImage(new Uri($@"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component/Images/AscherRacing/12-segments.png"));
+        public BitmapImage AscherDials { get; } = new BitmapImage(new Uri($@"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component/Images/AscherRacing/ascher-mclaren-artura-dials.png"));
+        public BitmapImage DialBackground { get; } = new BitmapImage(new Uri($@"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component/Images/AscherRacing/12-segments.png"));
 
         public AscherRacingViewModel(IModifySimHub plugin, IDialogService dialogService,
             IProvideMembershipStatus membershipStatusProvider, IRequestImportExportReset importExportResetRequester)

@@ -26,7 +26,7 @@ namespace TalvaZo.Plugin.ViewModels
         /// </summary>
         private bool _trueDarkModeState;
 
-        public BitmapImage LovelyIcon { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component/Images/Icon.png"));
+        public BitmapImage LovelyIcon { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component/Images/Icon.png"));
 
         public DashboardViewModel(
             Interfaces.IModifySimHub plugin,

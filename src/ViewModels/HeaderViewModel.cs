@@ -34,8 +34,8 @@ namespace TalvaZo.Plugin.ViewModels
         private ICommand _resetSettingsCommand;
         private ICommand _updateCommand;
 
-        public BitmapImage Logo { get; } = new BitmapImage(new Uri($@"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component/Images/Logo.png"));
-        public BitmapImage Sponsors { get; } = new BitmapImage(new Uri($@"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component/Images/Sponsors.png"));
+        public BitmapImage Logo { get; } = new BitmapImage(new Uri($@"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component/Images/Logo.png"));
+        public BitmapImage Sponsors { get; } = new BitmapImage(new Uri($@"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component/Images/Sponsors.png"));
 
         public HeaderViewModel(IModifySimHub plugin, IDialogService dialogService)
             : base(dialogService, null)
@@ -216,11 +216,13 @@ namespace TalvaZo.Plugin.ViewModels
                 "Warning", MessageBoxButton.OKCancel) == MessageBoxResult.OK)
             {
                 FileInfo file = new FileInfo(Assembly.GetAssembly(typeof(LovelyPlugin)).Location);
+                bool movedToOld = false;
 
                 try
                 {
                     File.Delete(Path.ChangeExtension(file.FullName, "old"));
                     File.Move(file.FullName, Path.ChangeExtension(file.FullName, "old"));
+                    movedToOld = true;
 
                     using (HttpClient client = new HttpClient())
                     using (HttpResponseMessage response = await client.GetAsync(DownloadUri, HttpCompletionOption.ResponseHeadersRead))
@@ -237,7 +239,9 @@ namespace TalvaZo.Plugin.ViewModels
                             {
                                 bytesRead += bytes;
                                 int c = (int)((double)bytesRead / totalBytes * 100);
-                                DownloadProgress = c;
+                                // Without a length from the server there is no share to show.
+                                if (totalBytes > 0)
+                                    DownloadProgress = c;
                             });
 
                             while (true)
@@ -258,7 +262,12 @@ namespace TalvaZo.Plugin.ViewModels
                 catch (Exception e)
                 {
                     DialogService.Show(e.Message, "Error");
-                    File.Move(Path.ChangeExtension(file.FullName, "old"), file.FullName);
+                    if (movedToOld)
+                    {
+                        // A partly written download stands where the backup goes back.
+                        File.Delete(file.FullName);
+                        File.Move(Path.ChangeExtension(file.FullName, "old"), file.FullName);
+                    }
                 }
             }
 

@@ -27,7 +27,7 @@ namespace TalvaZo.Plugin.ViewModels
         private readonly LfmInstructionsViewModel _lfmInstructions;
         private readonly PitSkillInstructionsViewModel _pitSkillInstructions;
         private readonly RacecraftInstructionsViewModel _racecraftInstructions;
-        private readonly System.Timers.Timer _raceTimer;
+        private System.Timers.Timer _raceTimer;
 
         private string _nextRaceDate;
         private string _nextRaceTitle;
@@ -46,32 +46,32 @@ namespace TalvaZo.Plugin.ViewModels
         /// <summary>
         /// Gets the bitmap image representing the green dot.
         /// </summary>
-        public BitmapImage GreenDot { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component/Images/GreenDot.png"));
+        public BitmapImage GreenDot { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component/Images/GreenDot.png"));
 
         /// <summary>
         /// Gets the bitmap image representing the SimGrid logo.
         /// </summary>
-        public BitmapImage SimGridLogo { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component/Images/Platforms/simgrid.png"));
+        public BitmapImage SimGridLogo { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component/Images/Platforms/simgrid.png"));
 
         /// <summary>
         /// Gets the bitmap image representing the LFM logo.
         /// </summary>
-        public BitmapImage LFMLogo { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component/Images/Platforms/LFM.png"));
+        public BitmapImage LFMLogo { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component/Images/Platforms/LFM.png"));
 
         /// <summary>
         /// Gets the bitmap image representing the Pitskill logo.
         /// </summary>
-        public BitmapImage PitskillLogo { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component/Images/Platforms/pitskill.io.png"));
+        public BitmapImage PitskillLogo { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component/Images/Platforms/pitskill.io.png"));
 
         /// <summary>
         /// Gets the bitmap image representing the Racecraft logo.
         /// </summary>
-        public BitmapImage RacecraftLogo { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component/Images/Platforms/racecraft.png"));
+        public BitmapImage RacecraftLogo { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component/Images/Platforms/racecraft.png"));
 
         /// <summary>
         /// Gets the bitmap image representing the IRacing logo.
         /// </summary>
-        public BitmapImage IRacingLogo { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component/Images/Platforms/iracing.png"));
+        public BitmapImage IRacingLogo { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component/Images/Platforms/iracing.png"));
 
         /// <summary>
         /// Gets or sets a value indicating whether LFM integration is enabled.
@@ -439,9 +439,11 @@ namespace TalvaZo.Plugin.ViewModels
                 if(_raceTimer != null)
                 {
                     // The handler is removed before disposal so the timer no longer calls back
-                    // into this instance.
+                    // into this instance, and the field is cleared so a poll still running does
+                    // not restart the disposed timer.
                     _raceTimer.Elapsed -= OnRaceTimerElapsed;
                     _raceTimer.Dispose();
+                    _raceTimer = null;
                 }
             }
             // The base class is disposed last, after the children and the timer owned here.
@@ -537,11 +539,17 @@ namespace TalvaZo.Plugin.ViewModels
                     NextRaceTitle = null;
                 }
             }
+            catch (Exception ex)
+            {
+                // Nothing may escape an async void handler; the failure is logged instead.
+                Plugin.LogException(ex);
+            }
             finally
             {
                 // Restarting here covers all three exits: the non-member early return, a normal
-                // finish, and an exception from any league check.
-                _raceTimer.Start();
+                // finish, and an exception from any league check. After Dispose there is no timer
+                // to restart.
+                _raceTimer?.Start();
             }
         }
 

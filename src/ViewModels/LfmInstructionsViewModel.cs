@@ -13,8 +13,8 @@ namespace TalvaZo.Plugin.ViewModels
         {
         }
 
-        public BitmapImage Lfm01 { get; } = new BitmapImage(new Uri($@"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component/Images/Instructions/lfm-01.png"));
+        public BitmapImage Lfm01 { get; } = new BitmapImage(new Uri($@"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component/Images/Instructions/lfm-01.png"));
 
-        public BitmapImage Lfm02 { get; } = new BitmapImage(new Uri($@"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component/Images/Instructions/lfm-02.png"));
+        public BitmapImage Lfm02 { get; } = new BitmapImage(new Uri($@"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component/Images/Instructions/lfm-02.png"));
     }
 }

@@ -22,15 +22,15 @@ namespace TalvaZo.Plugin.ViewModels
 
         private bool _isConnectingToDiscord;
 
-        public BitmapImage GreenDot { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component/Images/GreenDot.png"));
+        public BitmapImage GreenDot { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component/Images/GreenDot.png"));
 
-        public BitmapImage PerkIdle { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component/Images/Membership/membership-perk-idle.png"));
+        public BitmapImage PerkIdle { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component/Images/Membership/membership-perk-idle.png"));
 
-        public BitmapImage PerkMfm { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component/Images/Membership/membership-perk-mfm.png"));
+        public BitmapImage PerkMfm { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component/Images/Membership/membership-perk-mfm.png"));
 
-        public BitmapImage PerkPlatform { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component/Images/Membership/membership-perk-platform.png"));
+        public BitmapImage PerkPlatform { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component/Images/Membership/membership-perk-platform.png"));
 
-        public BitmapImage PerkTheme { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component/Images/Membership/membership-perk-theme.png"));
+        public BitmapImage PerkTheme { get; } = new BitmapImage(new Uri($"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component/Images/Membership/membership-perk-theme.png"));
 
         public MembershipViewModel(IModifySimHub plugin, IDialogService dialogService, IProvideMembershipStatus membershipStatusProvider)
             : base(plugin, dialogService, membershipStatusProvider, Properties.Resources.MembershipViewModel_DisplayName)

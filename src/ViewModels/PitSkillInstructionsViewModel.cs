@@ -13,8 +13,8 @@ namespace TalvaZo.Plugin.ViewModels
         {
         }
 
-        public BitmapImage Pitskill01 { get; } = new BitmapImage(new Uri($@"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component/Images/Instructions/pitskill-01.png"));
+        public BitmapImage Pitskill01 { get; } = new BitmapImage(new Uri($@"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component/Images/Instructions/pitskill-01.png"));
 
-        public BitmapImage Pitskill02 { get; } = new BitmapImage(new Uri($@"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component/Images/Instructions/pitskill-02.png"));
+        public BitmapImage Pitskill02 { get; } = new BitmapImage(new Uri($@"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component/Images/Instructions/pitskill-02.png"));
     }
 }

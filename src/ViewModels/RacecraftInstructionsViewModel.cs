@@ -13,7 +13,7 @@ namespace TalvaZo.Plugin.ViewModels
         {
         }
 
-        public BitmapImage Racecraft01 { get; } = new BitmapImage(new Uri($@"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component/Images/Instructions/racecraft-01.png"));
-        public BitmapImage Racecraft02 { get; } = new BitmapImage(new Uri($@"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName()};Component/Images/Instructions/racecraft-02.png"));
+        public BitmapImage Racecraft01 { get; } = new BitmapImage(new Uri($@"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component/Images/Instructions/racecraft-01.png"));
+        public BitmapImage Racecraft02 { get; } = new BitmapImage(new Uri($@"pack://application:,,,/{Assembly.GetExecutingAssembly().GetName().Name};Component/Images/Instructions/racecraft-02.png"));
     }
 }

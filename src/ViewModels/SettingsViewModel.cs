@@ -98,10 +98,11 @@ namespace TalvaZo.Plugin.ViewModels
             e.Json.Add(new JProperty(DisplayName, JObject.FromObject(Entity)));
 
         /// <summary>
-        /// Replaces the whole entity, and then every property is notified and saved.
+        /// Replaces the whole entity, and then every property is notified and saved. A file with no
+        /// section for this page leaves it as it is.
         /// </summary>
         private void OnImportRequested(object sender, ImportExportEventArgs e) =>
-            Entity = e.Json[DisplayName].ToObject<T>();
+            Entity = e.Json[DisplayName]?.ToObject<T>() ?? Entity;
 
         private void OnResetRequested(object sender, System.EventArgs e) => Entity = new T();
     }

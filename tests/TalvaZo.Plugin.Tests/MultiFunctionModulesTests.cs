@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 
 using GameReaderCommon;
+using Newtonsoft.Json.Linq;
 using TalvaZo.Common.Extensions;
 using TalvaZo.Plugin.Api;
 using TalvaZo.Plugin.EventArgs;
@@ -146,6 +147,9 @@ namespace TalvaZo.Plugin.Tests
             _requester.Raise(_requester.ImportRequested, new ImportExportEventArgs(export.Json));
             Assert.Equal(SideModules.Map, iRacing.OverlayModule);
             Assert.Equal(SideModules.Map, Saved<Game>(iRacing.DisplayName).OverlayModule);
+
+            _requester.Raise(_requester.ImportRequested, new ImportExportEventArgs(new JObject()));
+            Assert.Equal(SideModules.Map, iRacing.OverlayModule);
 
             _requester.ResetRequested?.Invoke(_requester, System.EventArgs.Empty);
             Assert.Equal(new Game().OverlayModule, iRacing.OverlayModule);
