@@ -19,14 +19,14 @@ namespace TalvaZo.Plugin.Converters
         {
             // Any other input, null included, returns UnsetValue so the binding uses its
             // FallbackValue or the target's default.
-            if (value is not TrueDarkModeColor centerModule)
+            if (value is not TrueDarkModeColor color)
             {
                 return DependencyProperty.UnsetValue;
             }
 
             string name;
 
-            switch (centerModule)
+            switch (color)
             {
                 case TrueDarkModeColor.Blue:
                     name = "/Images/TrueDarkMode/Blue.png";

@@ -27,24 +27,24 @@ namespace TalvaZo.Plugin.Telemetry
             this._stopwatch.Start();
 
             this._values = new List<TelemetryValue>
-      {
-        new TelemetryValue(this._plugin, "ld_AvgTirePressureFrontLeft", (data, isFormulaOne) => data.TyrePressureFrontLeft),
-        new TelemetryValue(this._plugin, "ld_AvgTirePressureFrontRight", (data, isFormulaOne) => data.TyrePressureFrontRight),
-        new TelemetryValue(this._plugin, "ld_AvgTirePressureRearLeft", (data, isFormulaOne) => data.TyrePressureRearLeft),
-        new TelemetryValue(this._plugin, "ld_AvgTirePressureRearRight", (data, isFormulaOne) => data.TyrePressureRearRight),
-        new TelemetryValue(this._plugin, "ld_AvgBrakeTemperatureFrontLeft", (data, isFormulaOne) => data.BrakeTemperatureFrontLeft),
-        new TelemetryValue(this._plugin, "ld_AvgBrakeTemperatureFrontRight", (data, isFormulaOne) => data.BrakeTemperatureFrontRight),
-        new TelemetryValue(this._plugin, "ld_AvgBrakeTemperatureRearLeft", (data, isFormulaOne) => data.BrakeTemperatureRearLeft),
-        new TelemetryValue(this._plugin, "ld_AvgBrakeTemperatureRearRight", (data, isFormulaOne) => data.BrakeTemperatureRearRight),
-        new TelemetryValue(this._plugin, "ld_AvgTireTemperatureFrontLeft", (data, isFormulaOne) => isFormulaOne ? data.TyreTemperatureFrontLeftInner : data.TyreTemperatureFrontLeft),
-        new TelemetryValue(this._plugin, "ld_AvgTireTemperatureFrontRight", (data, isFormulaOne) => isFormulaOne ? data.TyreTemperatureFrontRightInner : data.TyreTemperatureFrontRight),
-        new TelemetryValue(this._plugin, "ld_AvgTireTemperatureRearLeft", (data, isFormulaOne) => isFormulaOne ? data.TyreTemperatureRearLeftInner : data.TyreTemperatureRearLeft),
-        new TelemetryValue(this._plugin, "ld_AvgTireTemperatureRearRight", (data, isFormulaOne) => isFormulaOne ? data.TyreTemperatureRearRightInner : data.TyreTemperatureRearRight)
-      };
+            {
+                new TelemetryValue(this._plugin, "ld_AvgTirePressureFrontLeft", (data, isFormulaOne) => data.TyrePressureFrontLeft),
+                new TelemetryValue(this._plugin, "ld_AvgTirePressureFrontRight", (data, isFormulaOne) => data.TyrePressureFrontRight),
+                new TelemetryValue(this._plugin, "ld_AvgTirePressureRearLeft", (data, isFormulaOne) => data.TyrePressureRearLeft),
+                new TelemetryValue(this._plugin, "ld_AvgTirePressureRearRight", (data, isFormulaOne) => data.TyrePressureRearRight),
+                new TelemetryValue(this._plugin, "ld_AvgBrakeTemperatureFrontLeft", (data, isFormulaOne) => data.BrakeTemperatureFrontLeft),
+                new TelemetryValue(this._plugin, "ld_AvgBrakeTemperatureFrontRight", (data, isFormulaOne) => data.BrakeTemperatureFrontRight),
+                new TelemetryValue(this._plugin, "ld_AvgBrakeTemperatureRearLeft", (data, isFormulaOne) => data.BrakeTemperatureRearLeft),
+                new TelemetryValue(this._plugin, "ld_AvgBrakeTemperatureRearRight", (data, isFormulaOne) => data.BrakeTemperatureRearRight),
+                new TelemetryValue(this._plugin, "ld_AvgTireTemperatureFrontLeft", (data, isFormulaOne) => isFormulaOne ? data.TyreTemperatureFrontLeftInner : data.TyreTemperatureFrontLeft),
+                new TelemetryValue(this._plugin, "ld_AvgTireTemperatureFrontRight", (data, isFormulaOne) => isFormulaOne ? data.TyreTemperatureFrontRightInner : data.TyreTemperatureFrontRight),
+                new TelemetryValue(this._plugin, "ld_AvgTireTemperatureRearLeft", (data, isFormulaOne) => isFormulaOne ? data.TyreTemperatureRearLeftInner : data.TyreTemperatureRearLeft),
+                new TelemetryValue(this._plugin, "ld_AvgTireTemperatureRearRight", (data, isFormulaOne) => isFormulaOne ? data.TyreTemperatureRearRightInner : data.TyreTemperatureRearRight)
+            };
 
             // Clears every window. Published averages keep their last value until the next sample
             // arrives.
-            this._plugin.AddAction("TireLapAvgReset", ((a, b) => this.ResetTelemetry()));
+            this._plugin.AddAction("TireLapAvgReset", (a, b) => this.ResetTelemetry());
         }
 
         protected override void Dispose(bool disposing)
@@ -91,22 +91,21 @@ namespace TalvaZo.Plugin.Telemetry
                 lapsToCaptureCount = 2;
             }
 
-            // secondsInLap holds samples per lap, not seconds. This constant is used only when
-            // neither best nor last lap time is known.
-            const int priceForDetectingAverageLap = 349;
-            int secondsInLap = priceForDetectingAverageLap;
+            // This constant is used only when neither best nor last lap time is known.
+            const int defaultSamplesPerLap = 349;
+            int samplesPerLap = defaultSamplesPerLap;
             // Best lap is preferred over last lap. For example, a 100 s best lap gives ceil(100 /
             // 3) = 34 samples, and over 2 laps the window is 68 samples.
             if (data.BestLapTime.TotalSeconds > 0)
             {
-                secondsInLap = (int)Math.Ceiling(data.BestLapTime.TotalSeconds / HowOftenToCaptureInSeconds);
+                samplesPerLap = (int)Math.Ceiling(data.BestLapTime.TotalSeconds / HowOftenToCaptureInSeconds);
             }
             else if (data.LastLapTime.TotalSeconds > 0)
             {
-                secondsInLap = (int)Math.Ceiling(data.LastLapTime.TotalSeconds / HowOftenToCaptureInSeconds);
+                samplesPerLap = (int)Math.Ceiling(data.LastLapTime.TotalSeconds / HowOftenToCaptureInSeconds);
             }
 
-            int totalValuesToCapture = secondsInLap * lapsToCaptureCount;
+            int totalValuesToCapture = samplesPerLap * lapsToCaptureCount;
 
             // For the listed F1 game names, tire temperature uses the Inner reading instead of the
             // plain one.

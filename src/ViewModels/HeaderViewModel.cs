@@ -238,10 +238,9 @@ namespace TalvaZo.Plugin.ViewModels
                             var progress = new Progress<int>(bytes =>
                             {
                                 bytesRead += bytes;
-                                int c = (int)((double)bytesRead / totalBytes * 100);
                                 // Without a length from the server there is no share to show.
                                 if (totalBytes > 0)
-                                    DownloadProgress = c;
+                                    DownloadProgress = (int)((double)bytesRead / totalBytes * 100);
                             });
 
                             while (true)

@@ -20,8 +20,7 @@ namespace TalvaZo.Plugin.ViewModels
     {
         private readonly MembershipStatusProvider _membershipStatusProvider;
 
-        private readonly TelemetryMonitor
-            _telemetryMonitor;
+        private readonly TelemetryMonitor _telemetryMonitor;
 
         private ICommand _gotoMembershipCommand;
 
